@@ -36,13 +36,13 @@ public class PainterGUIManager : MonoBehaviour
 	{
 		switch(Player.Instance.CurrMagicType)
 		{
-		case MagicType.kMagicType_Star:
+		case MagicType.kMagic_Stars:
 			magicTypeIcon.SetSprite("bt_magic_star");
 			break;
-		case MagicType.kMagicType_Heart:
+		case MagicType.kMagic_Hearts:
 			magicTypeIcon.SetSprite("bt_magic_heart");
 			break;
-		case MagicType.kMagicType_Flower:
+		case MagicType.kMagic_Flowers:
 			magicTypeIcon.SetSprite("bt_magic_flower");
 			break;
 		}
