@@ -228,16 +228,23 @@ namespace UnityEngine
 		/// <summary>Calls a magic method, private or virtual, declared anywhere up the class chain.</summary>
 		private static void Call(MonoBehaviour b, string method)
 		{
-			for (Type t = b.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+			string key = b.GetType().FullName + "." + method;
+			MethodInfo found;
+			if (!magicMethods.TryGetValue(key, out found))
 			{
-				MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-				if (m != null)
+				for (Type t = b.GetType(); t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
 				{
-					Run(() => m.Invoke(b, null));
-					return;
+					found = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
 				}
+				magicMethods[key] = found;
+			}
+			if (found != null)
+			{
+				Run(() => found.Invoke(b, null));
 			}
 		}
+
+		private static readonly Dictionary<string, MethodInfo> magicMethods = new Dictionary<string, MethodInfo>();
 
 		private static T Run<T>(Func<T> call)
 		{
