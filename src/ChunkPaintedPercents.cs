@@ -172,7 +172,6 @@ public class ChunkPaintedPercents
 					p.isPainted = false;
 					paintedPointsCounter --;
 					clearedPointsCounter ++;
-					isNeedShowEffect = true;
 				}
 			}
 		}
