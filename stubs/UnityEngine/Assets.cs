@@ -44,8 +44,7 @@ namespace UnityEngine
 
 	public enum TextureFormat
 	{
-		RGB24 = 3,
-		ARGB32 = 5
+		RGB24 = 3
 	}
 
 	public enum RenderTextureFormat
@@ -100,15 +99,10 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		public int depth;
-		public RenderTextureFormat format;
-
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
 		{
 			this.width = width;
 			this.height = height;
-			this.depth = depth;
-			this.format = format;
 		}
 
 		public bool Create()
@@ -242,8 +236,6 @@ namespace UnityEngine
 			values[key] = value;
 			File.WriteAllLines(FilePath, values.Select(p => p.Key + "=" + p.Value));
 		}
-
-		public static bool HasKey(string key) { return Read().ContainsKey(key); }
 
 		public static int GetInt(string key) { return GetInt(key, 0); }
 

@@ -25,6 +25,7 @@ namespace UnityEngine
 		private static double time;
 		private static string levelToLoad;
 		private static AsyncOperation loading;
+		private static string loadingName;
 
 		/// <summary>The host's part: builds the named level's objects.</summary>
 		public static Action<string> SceneBuilder;
@@ -54,7 +55,6 @@ namespace UnityEngine
 			loading = null;
 			loadedLevelName = null;
 			time = 0;
-			Time.time = 0f;
 			Resources.assets.Clear();
 			Input.EndFrame();
 		}
@@ -78,20 +78,16 @@ namespace UnityEngine
 
 		internal static AsyncOperation RequestLevelAsync(string name)
 		{
-			levelToLoad = null;
 			loading = new AsyncOperation();
 			loadingName = name;
 			return loading;
 		}
-
-		private static string loadingName;
 
 		/// <summary>One frame: pending Starts, every Update, then the coroutines that are due.</summary>
 		public static void Step(float deltaTime)
 		{
 			frameCount++;
 			time += deltaTime;
-			Time.time = (float)time;
 			Time.deltaTime = deltaTime;
 
 			List<MonoBehaviour> behaviours = ActiveBehaviours();

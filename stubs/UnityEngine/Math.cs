@@ -185,7 +185,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime;
-		public static float time;
 	}
 
 	public static class Debug

@@ -29,13 +29,7 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj)
 		{
-			if (obj is Component)
-			{
-				Component component = (Component)obj;
-				component.gameObject.components.Remove(component);
-				obj.destroyed = true;
-			}
-			else if (obj is GameObject)
+			if (obj is GameObject)
 			{
 				((GameObject)obj).transform.Detach();
 				Engine.MarkDestroyed((GameObject)obj);

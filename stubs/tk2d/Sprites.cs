@@ -29,8 +29,6 @@ public class tk2dBaseSprite : MonoBehaviour
 
 	public tk2dSpriteDefinition CurrentSprite { get { return new tk2dSpriteDefinition { name = spriteName }; } }
 
-	public tk2dSpriteCollectionData Collection { get { return collection; } }
-
 	public void SetSprite(string name)
 	{
 		spriteName = name;
