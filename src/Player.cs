@@ -33,9 +33,14 @@ public class Player
 	public ItemType CurrItemType { get; private set; }
 	public int BrushColorIndex { get; set; }
 
-	private float maxIdleTime = 1f;
-	private float musicVolume = 1f;
-	private float soundVolume = 1f;
+	/// <summary>
+	/// Each setting's value until one is saved: the longest timer, full volume.
+	/// </summary>
+	private const float DefaultSetting = 1f;
+
+	private float maxIdleTime = DefaultSetting;
+	private float musicVolume = DefaultSetting;
+	private float soundVolume = DefaultSetting;
 
 	private Player()
 	{
@@ -83,8 +88,8 @@ public class Player
 
 	public void Load()
 	{
-		maxIdleTime = PlayerPrefs.GetFloat("MaxIdleTime", 1f);
-		musicVolume = PlayerPrefs.GetFloat("MusicVolume", 1f);
-		soundVolume = PlayerPrefs.GetFloat("SoundVolume", 1f);
+		maxIdleTime = PlayerPrefs.GetFloat("MaxIdleTime", DefaultSetting);
+		musicVolume = PlayerPrefs.GetFloat("MusicVolume", DefaultSetting);
+		soundVolume = PlayerPrefs.GetFloat("SoundVolume", DefaultSetting);
 	}
 }

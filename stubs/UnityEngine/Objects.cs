@@ -54,10 +54,6 @@ namespace UnityEngine
 		internal bool active = true;
 		internal bool isAsset;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
