@@ -84,8 +84,7 @@ public class ChunkPaintedPercents
 					}
 					else
 					{
-						// A run of hits on a row ends at the first miss; runs reaching the bounds'
-						// right edge make no points.
+						// A run of hits on a row ends at the first miss, or at the row's last hit.
 						if(firstPointBooked)
 						{
 							lastX = pointX - pointCustomWidth;
@@ -93,6 +92,12 @@ public class ChunkPaintedPercents
 							GeneratePoints(firstX, lastX, pointY);
 						}
 					}
+				}
+				if(firstPointBooked)
+				{
+					lastX = pointX - pointCustomWidth;
+					firstPointBooked = false;
+					GeneratePoints(firstX, lastX, pointY);
 				}
 			}
 		}

@@ -50,14 +50,14 @@ public class PoolTests : GameTest
 		Assert.DoesNotContain(pool.GetTexturesPack(), packs);
 	}
 
-	/// <summary>A diamond-shaped chunk two units across, in front of z 0.</summary>
+	/// <summary>A square chunk two units across, in front of z 0, whose rows reach its right edge.</summary>
 	private static ChunkPaintedPercents Chunk(List<string> events)
 	{
 		GameObject go = new GameObject("Chunk");
 		go.transform.position = new Vector3(0f, 0f, 1f);
 		go.AddComponent<MeshCollider>().sharedMesh = new Mesh
 		{
-			vertices = new[] { new Vector3(0f, -1f), new Vector3(1f, 0f), new Vector3(0f, 1f), new Vector3(-1f, 0f) },
+			vertices = new[] { new Vector3(-1f, -1f), new Vector3(1f, -1f), new Vector3(1f, 1f), new Vector3(-1f, 1f) },
 			triangles = new[] { 0, 1, 2, 0, 2, 3 }
 		};
 		ChunkPaintedPercents chunk = new ChunkPaintedPercents();
