@@ -70,10 +70,10 @@ public class MagicEffect : MonoBehaviour
 		// Every child needs a ParticleSystem, and the chosen texture list must hold at least
 		// childCount entries.
 		int childCount = transform.childCount;
+		AudioController.Play(soundNameToPlay);
 		for(int i=0; i<childCount; ++i)
 		{
 			Transform child = transform.GetChild(i);
-			AudioController.Play(soundNameToPlay);
 			// Copying the base layer's sorting layer and order draws the particles at that
 			// sprite's depth.
 			child.GetComponent<ParticleSystem>().renderer.sortingLayerID = basicLayer.renderer.sortingLayerID;

@@ -26,6 +26,7 @@ public class SleepScript : MonoBehaviour
 		// checked, otherwise time accumulates only while awake.
 		if (Input.GetMouseButtonDown(0) && Player.Instance.isSleeping)
 		{
+			PopupManager.GetWndManager().OnHide -= OnPopupHide;
 			PopupManager.GetWndManager().OnHide += OnPopupHide;
 			PopupManager.GetWndManager().ShowWnd("MathExcercises", true ,false);
 		}
@@ -81,7 +82,7 @@ public class SleepScript : MonoBehaviour
 
 	private IEnumerator ZzZAnimation()
 	{
-		// Runs forever on a 0.5-second cycle and needs zzzRoot to have at least three children.
+		// Runs on a 0.5-second cycle until the hare wakes, and needs zzzRoot to have at least three children.
 		while (true)
 		{
 			zzzRoot.GetChild(0).gameObject.SetActive(true);
@@ -114,6 +115,7 @@ public class SleepScript : MonoBehaviour
 		if (result)
 		{
 			Player.Instance.isSleeping = false;
+			StopAllCoroutines();
 
 			content.SetActive(false);
 			

@@ -119,7 +119,7 @@ public class PaintingTests : GameTest
 		ParticleSystem[] particles = Enumerable.Range(0, 3).Select(i => effect.transform.GetChild(i).GetComponent<ParticleSystem>()).ToArray();
 		Assert.Equal(new[] { "hearts_0", "hearts_1", "hearts_2" }, particles.Select(p => p.renderer.material.mainTexture.name));
 		Assert.All(particles, p => Assert.True(p.isPlaying && p.gameObject.activeSelf && p.renderer.sortingLayerID == 3 && p.renderer.sortingOrder == 7));
-		Assert.Equal(new[] { "MagicEffect1", "MagicEffect1", "MagicEffect1" }, AudioController.playing);
+		Assert.Equal(new[] { "MagicEffect1" }, AudioController.playing);
 		Assert.True(effect.isAnimating);
 		Play.Wait(1.02f);
 		Assert.False(effect.isAnimating);
@@ -168,6 +168,8 @@ public class PaintingTests : GameTest
 		Assert.Equal("hare_eyes_0", Sprite("HareEyes"));
 		Assert.False(AudioController.GetCurrentMusic().isPaused);
 		Assert.Equal(new[] { "Yawn" }, AudioController.playing);
+		Play.Wait(1f);
+		Assert.DoesNotContain(Enumerable.Range(1, 3), i => Find("Z", i).activeSelf);
 	}
 
 	[Fact]

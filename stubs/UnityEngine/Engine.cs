@@ -142,6 +142,11 @@ namespace UnityEngine
 			Resume(r);
 		}
 
+		internal static void StopCoroutines(MonoBehaviour owner)
+		{
+			routines.RemoveAll(r => r.owner == owner);
+		}
+
 		/// <summary>Coroutines end with their object, or when it is deactivated, as in the engine.</summary>
 		private static void Resume(Routine r)
 		{

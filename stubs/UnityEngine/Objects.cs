@@ -214,6 +214,11 @@ namespace UnityEngine
 		{
 			Engine.StartCoroutine(this, routine);
 		}
+
+		public void StopAllCoroutines()
+		{
+			Engine.StopCoroutines(this);
+		}
 	}
 
 	public class WaitForSeconds
