@@ -82,7 +82,8 @@ public class SleepScript : MonoBehaviour
 
 	private IEnumerator ZzZAnimation()
 	{
-		// Runs on a 0.5-second cycle until the hare wakes, and needs zzzRoot to have at least three children.
+		// Runs on a 0.5-second cycle until the hare wakes, and needs zzzRoot to have at least three
+		// children.
 		while (true)
 		{
 			zzzRoot.GetChild(0).gameObject.SetActive(true);
