@@ -34,15 +34,15 @@ public class MainMenuScript : MonoBehaviour
 	void Start () 
 	{	
 		// Frame style per slot, repeating every ten items.
-		int[] portraitTypes = new int[]{0, 1, 2, 3, 2, 0, 3, 1, 3, 1};
+		int[] frameTypes = new int[]{0, 1, 2, 3, 2, 0, 3, 1, 3, 1};
 
-		int num = 0;
-		int num2 = 0;
+		int columnIndex = 0;
+		int rowIndex = 0;
 		float absoluteOffset = 0.0f;
 		int numForOffset = 0;
 		int frameTypeIndex = 0;
 		int itemsSpawned = 0;
-		int portraitIndex = 0;
+		int pageIndex = 0;
 
 		for (int i=0; i<30;i++) 
 		{
@@ -62,7 +62,7 @@ public class MainMenuScript : MonoBehaviour
 			int toSetPortraitIndex = i;
 			if(itemsSpawned < 10)
 			{
-				item.transform.parent = itemsRoot.transform.GetChild(portraitIndex);
+				item.transform.parent = itemsRoot.transform.GetChild(pageIndex);
 				// lastParity makes the first ten slots show indices 0–9 or 10–19 so the last
 				// opened painting's page is shown; the second ten get the other set.
 				script.index = itemsSpawned + 10 * Player.Instance.lastParity;
@@ -70,7 +70,7 @@ public class MainMenuScript : MonoBehaviour
 			}
 			else if(itemsSpawned >= 10 && itemsSpawned < 20)
 			{
-				item.transform.parent = itemsRoot.transform.GetChild(portraitIndex);
+				item.transform.parent = itemsRoot.transform.GetChild(pageIndex);
 				script.index = itemsSpawned - 10 * Player.Instance.lastParity;
 				toSetPortraitIndex = script.index;
 			}	
@@ -82,49 +82,49 @@ public class MainMenuScript : MonoBehaviour
 
 			if((i + 1) % 10 == 0) 
 			{
-				portraitIndex++;
+				pageIndex++;
 			}
 
-			item.transform.localPosition = new Vector3(lastPosition.x + itemNativeSize.x * 1.1f * num, 
+			item.transform.localPosition = new Vector3(lastPosition.x + itemNativeSize.x * 1.1f * columnIndex, 
 			                                     lastPosition.y);
-			script.frame.SetSprite("main_menu_frame_" + portraitTypes[frameTypeIndex]);
+			script.frame.SetSprite("main_menu_frame_" + frameTypes[frameTypeIndex]);
 			script.frame.GetComponent<tk2dUIItem>().OnClickUIItem += MenuItemClicked;
 			script.portrait.SetSprite("main_menu_item_" +  toSetPortraitIndex.ToString("D2"));
 			script.CheckLocker();
-			num ++;
+			columnIndex ++;
 			frameTypeIndex++;
 			if(frameTypeIndex > 9)
 				frameTypeIndex = 0;
 
 			// Each page has three rows: two items, then three offset by half a width, then five.
 			// At i = 9, 19 and 29 the layout moves one page right.
-			if(num2 == 0)
+			if(rowIndex == 0)
 			{
 				if((i - numForOffset) % 2 == 0 && i - numForOffset != 0)
 				{
 					lastPosition = new Vector3(startPosition.x + absoluteOffset, lastPosition.y - itemNativeSize.y * 1.1f);
-					num = 0;
-					num2 ++;
+					columnIndex = 0;
+					rowIndex ++;
 				}
 			}
-			else if(num2 == 1)
+			else if(rowIndex == 1)
 			{
 				if((i - numForOffset) % 6 == 0)
 				{
 					lastPosition = new Vector3(startPosition.x + itemNativeSize.x / 2.0f + absoluteOffset, lastPosition.y - itemNativeSize.y * 1.1f);
-					num = 0;
-					num2 ++;
+					columnIndex = 0;
+					rowIndex ++;
 				}
 			}
-			else if(num2 == 2)
+			else if(rowIndex == 2)
 			{
 				if((i - numForOffset) % 9 == 0)
 				{
 					absoluteOffset += itemNativeSize.x * 6.5f;
 					numForOffset += 10;
 					lastPosition = new Vector3(startPosition.x + itemNativeSize.x / 2.0f + absoluteOffset, startPosition.y);
-					num = 0;
-					num2 = 0;
+					columnIndex = 0;
+					rowIndex = 0;
 				}
 			}
 		}
@@ -188,7 +188,7 @@ public class MainMenuScript : MonoBehaviour
 			// Drags shorter than 0.57 world units spring back to where the drag began.
 			if(Mathf.Abs(offset) >= 0.57f)
 			{
-				PerfromScroll(offset);
+				PerformScroll(offset);
 			}
 			else
 			{
@@ -238,17 +238,17 @@ public class MainMenuScript : MonoBehaviour
 	{
 		if(isScrollingInProgress)
 			return;
-		PerfromScroll(-1.0f);
+		PerformScroll(-1.0f);
 	}
 
 	public void ForwardButtonPressed()
 	{
 		if(isScrollingInProgress)
 			return;
-		PerfromScroll(+1.0f);
+		PerformScroll(+1.0f);
 	}
 
-	public void PerfromScroll(float offset)
+	public void PerformScroll(float offset)
 	{
 		bool isForwardScroll = true;
 		Vector3 nextPosition = Vector3.zero;
@@ -266,12 +266,12 @@ public class MainMenuScript : MonoBehaviour
 		}
 		
 		float distance = Vector3.Distance(itemsRoot.transform.position, nextPosition);
-		float distance2 = Vector3.Distance(initialPosition, nextPosition);
+		float pageDistance = Vector3.Distance(initialPosition, nextPosition);
 		// Duration scales with distance left: half a page already dragged takes 0.25 s of the full
 		// 0.5 s.
-		float z =  distance * 0.5f / distance2;
+		float animationTime =  distance * 0.5f / pageDistance;
 		
-		StartCoroutine(MoveObject(itemsRoot.transform.position, nextPosition, z));
+		StartCoroutine(MoveObject(itemsRoot.transform.position, nextPosition, animationTime));
 		
 		int pageIndex;
 		int delta;
