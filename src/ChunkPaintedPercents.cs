@@ -42,7 +42,7 @@ public class ChunkPaintedPercents
 	private int paintedPointsCounter;
 	private int clearedPointsCounter;
 
-	public delegate void ChunkFilled(GameObject chunk, bool isNeddAdditoanlFill);
+	public delegate void ChunkFilled(GameObject chunk, bool isNeedAdditionalFill);
 	
 	public ChunkPaintedPercents()
 	{
@@ -106,12 +106,12 @@ public class ChunkPaintedPercents
 	private void GeneratePoints(float xMin, float xMax, float y)
 	{
 		// Points within a run are spaced pointSize.x apart, at least one per run.
-		int stringPoints = (int)((xMax - xMin)/ChunkPoint.pointSize.x);
-		if(stringPoints < 1)
+		int runPoints = (int)((xMax - xMin)/ChunkPoint.pointSize.x);
+		if(runPoints < 1)
 		{
-			stringPoints = 1;
+			runPoints = 1;
 		}
-		for(int i=0; i<stringPoints; ++i)
+		for(int i=0; i<runPoints; ++i)
 		{
 			points.Add(new ChunkPoint(new Vector3(xMin + i * ChunkPoint.pointSize.x, y, mcBounds.center.z)));
 		}
@@ -197,7 +197,7 @@ public class ChunkPaintedPercents
 	private void CalculatePercents(bool isNeedAdditionalFill)
 	{
 		// If no points were made, points.Count is zero and percent is NaN, so no event fires.
-		float percent = (float)paintedPointsCounter / (float)points.Count;
+		float percent = (float)paintedPointsCounter / points.Count;
 
 		// Below 90% the effect re-arms so a later fill can fire again.
 		if(percent < 0.9f)
@@ -216,7 +216,7 @@ public class ChunkPaintedPercents
 
 	private void CalculatePercentsCleared(bool isNeedAdditionalFill)
 	{
-		float percent = (float)clearedPointsCounter / (float)points.Count;
+		float percent = (float)clearedPointsCounter / points.Count;
 		
 		if(percent < 0.9f)
 		{
