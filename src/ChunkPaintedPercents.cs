@@ -44,10 +44,6 @@ public class ChunkPaintedPercents
 
 	public delegate void ChunkFilled(GameObject chunk, bool isNeedAdditionalFill);
 	
-	public ChunkPaintedPercents()
-	{
-	}
-	
 	public void Init(GameObject chunk)
 	{
 		paintedPointsCounter = 0;

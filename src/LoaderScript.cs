@@ -14,10 +14,6 @@ public class LoaderScript : MonoBehaviour
 	private int offset;
 	private float fakeWaitTime = 0.7f;
 
-	public LoaderScript()
-	{
-	}
-	
 	// Use this for initialization
 	void Start () 
 	{

@@ -20,10 +20,6 @@ public class MagicEffect : MonoBehaviour
 
 	private string soundNameToPlay;
 
-	public MagicEffect()
-	{
-	}
-	
 	// Use this for initialization
 	void Start () 
 	{

@@ -16,10 +16,6 @@ public class MagicEffectFallingDown : MonoBehaviour
 	
 	private List<Texture> toUseTextures;
 
-	public MagicEffectFallingDown()
-	{
-	}
-	
 	// Use this for initialization
 	void Start () 
 	{

@@ -26,10 +26,6 @@ public class MainMenuScript : MonoBehaviour
 	private int currentPage = 1;
 	private int maxItemsCount = 20;
 
-	public MainMenuScript()
-	{
-	}
-	
 	// Use this for initialization
 	void Start () 
 	{	

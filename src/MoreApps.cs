@@ -12,10 +12,6 @@ public class MoreApps : wqWindowCustomClip
 	private float idleTime;
 	private int selectedIndex;
 
-	public MoreApps ()
-	{
-	}
-
 	public override void Show ()
 	{
 		base.Show ();
