@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -7,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class MoreApps : wqWindowCustomClip
 {
-	[UnityEngine.SerializeField]
+	[SerializeField]
 	private Transform appsPreviewsRoot;
 	private float idleTime;
 	private int selectedIndex;
@@ -18,7 +17,7 @@ public class MoreApps : wqWindowCustomClip
 		int childCount = this.appsPreviewsRoot.childCount;
 		for (int i = 0; i < childCount; i++) {
 			Transform child = this.appsPreviewsRoot.GetChild (i);
-			child.GetComponent<tk2dUIItem> ().OnClickUIItem += new Action<tk2dUIItem> (this.AppPreviewClicked);
+			child.GetComponent<tk2dUIItem> ().OnClickUIItem += this.AppPreviewClicked;
 		}
 	}
 
@@ -29,9 +28,9 @@ public class MoreApps : wqWindowCustomClip
 		int childCount = this.appsPreviewsRoot.childCount;
 		for (int i = 0; i < childCount; i++) {
 			Transform child = this.appsPreviewsRoot.GetChild (i);
-			// Removing a newly created delegate works because delegates compare by target and
-			// method, so Show/Hide pairs never stack handlers.
-			child.GetComponent<tk2dUIItem> ().OnClickUIItem -= new Action<tk2dUIItem> (this.AppPreviewClicked);
+			// Removing works because delegates compare by target and method, so Show/Hide pairs never
+			// stack handlers.
+			child.GetComponent<tk2dUIItem> ().OnClickUIItem -= this.AppPreviewClicked;
 		}
 	}
 
@@ -47,7 +46,7 @@ public class MoreApps : wqWindowCustomClip
 		} else if (this.idleTime >= 5f) {
 			this.idleTime = 0f;
 			PopupManager.GetWndManager ().HideWnd ("MoreApps", true, true, false);
-		} else if (base.gameObject.activeSelf) {
+		} else if (gameObject.activeSelf) {
 			this.idleTime += Time.deltaTime;
 		}
 	}
@@ -63,7 +62,7 @@ public class MoreApps : wqWindowCustomClip
 		PopupManager.GetWndManager ().HideWnd ("MoreApps", true, true, false);
 		// Subscribe after hiding this popup so that this hide does not trigger OnPopupHide; the
 		// handler fires on the math popup's close instead.
-		PopupManager.GetWndManager ().OnHide += new Action<bool> (this.OnPopupHide);
+		PopupManager.GetWndManager ().OnHide += this.OnPopupHide;
 		PopupManager.GetWndManager ().ShowWnd ("MathExcercises", true, false);
 	}
 
@@ -71,7 +70,7 @@ public class MoreApps : wqWindowCustomClip
 	{
 		// Unsubscribe first so that later popups closing do not re-run this handler and open a
 		// store page again.
-		PopupManager.GetWndManager ().OnHide -= new Action<bool> (this.OnPopupHide);
+		PopupManager.GetWndManager ().OnHide -= this.OnPopupHide;
 		// result is true only when the math check passed; otherwise nothing is logged or opened.
 		if (result) {
 			// selectedIndex comes from the Indexer on the clicked preview, so previews must be
@@ -82,60 +81,60 @@ public class MoreApps : wqWindowCustomClip
 				Analytics.gua.sendEventHit ("MoreApps", "AnimalPuzzles", null, 0);
 				// Platforms other than these three open no page, though the events are still
 				// logged.
-				switch (UnityEngine.Application.platform) {
+				switch (Application.platform) {
 				case RuntimePlatform.IPhonePlayer:
-					UnityEngine.Application.OpenURL ("https://appstore.example/app/animal-puzzles-free");
+					Application.OpenURL ("https://appstore.example/app/animal-puzzles-free");
 					break;
 				case RuntimePlatform.Android:
-					UnityEngine.Application.OpenURL ("https://play.example/store/apps/details?id=example.studio.animal.puzzles.free");
+					Application.OpenURL ("https://play.example/store/apps/details?id=example.studio.animal.puzzles.free");
 					break;
 				case RuntimePlatform.WindowsPlayer:
-					UnityEngine.Application.OpenURL ("http://www.studio.example");
+					Application.OpenURL ("http://www.studio.example");
 					break;
 				}
 				break;
 			case 1:
 				Singleton<ExtrasKit>.Instance.LogFlurryEvent ("LargePuzzlesCollection");
 				Analytics.gua.sendEventHit ("MoreApps", "LargePuzzlesCollection", null, 0);
-				switch (UnityEngine.Application.platform) {
+				switch (Application.platform) {
 				case RuntimePlatform.IPhonePlayer:
-					UnityEngine.Application.OpenURL ("https://appstore.example/app/big-puzzle-games-collection");
+					Application.OpenURL ("https://appstore.example/app/big-puzzle-games-collection");
 					break;
 				case RuntimePlatform.Android:
-					UnityEngine.Application.OpenURL ("https://play.example/store/apps/details?id=example.studio.puzzleforboysfree");
+					Application.OpenURL ("https://play.example/store/apps/details?id=example.studio.puzzleforboysfree");
 					break;
 				case RuntimePlatform.WindowsPlayer:
-					UnityEngine.Application.OpenURL ("http://www.studio.example");
+					Application.OpenURL ("http://www.studio.example");
 					break;
 				}
 				break;
 			case 2:
 				Singleton<ExtrasKit>.Instance.LogFlurryEvent ("LearnNumbers");
 				Analytics.gua.sendEventHit ("MoreApps", "LearnNumbers", null, 0);
-				switch (UnityEngine.Application.platform) {
+				switch (Application.platform) {
 				case RuntimePlatform.IPhonePlayer:
-					UnityEngine.Application.OpenURL ("https://appstore.example/artist/example-developer");
+					Application.OpenURL ("https://appstore.example/artist/example-developer");
 					break;
 				case RuntimePlatform.Android:
-					UnityEngine.Application.OpenURL ("https://play.example/store/apps/developer?id=Example+Studio");
+					Application.OpenURL ("https://play.example/store/apps/developer?id=Example+Studio");
 					break;
 				case RuntimePlatform.WindowsPlayer:
-					UnityEngine.Application.OpenURL ("http://www.studio.example");
+					Application.OpenURL ("http://www.studio.example");
 					break;
 				}
 				break;
 			case 3:
 				Singleton<ExtrasKit>.Instance.LogFlurryEvent ("FairyTaleRepka");
 				Analytics.gua.sendEventHit ("MoreApps", "FairyTaleRepka", null, 0);
-				switch (UnityEngine.Application.platform) {
+				switch (Application.platform) {
 				case RuntimePlatform.IPhonePlayer:
-					UnityEngine.Application.OpenURL ("https://appstore.example/artist/example-developer");
+					Application.OpenURL ("https://appstore.example/artist/example-developer");
 					break;
 				case RuntimePlatform.Android:
-					UnityEngine.Application.OpenURL ("https://play.example/store/apps/developer?id=Example+Studio");
+					Application.OpenURL ("https://play.example/store/apps/developer?id=Example+Studio");
 					break;
 				case RuntimePlatform.WindowsPlayer:
-					UnityEngine.Application.OpenURL ("http://www.studio.example");
+					Application.OpenURL ("http://www.studio.example");
 					break;
 				}
 				break;
