@@ -31,7 +31,7 @@ public class PaintedObject : MonoBehaviour
 
 		for(int i = 0; i < parts.Count; i++)
 		{
-			parts[i].color = i < colors.Count ? ParseColor(colors[i]) : new Color(1.0f, 1.0f, 1.0f, 1.0f);
+			parts[i].color = i < colors.Count ? ParseColor(colors[i]) : Color.white;
 		}
 	}
 

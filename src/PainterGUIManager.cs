@@ -99,7 +99,7 @@ public class PainterGUIManager : MonoBehaviour
 
 		animalObject = Instantiate(animals[Player.Instance.paintingIndex]) as GameObject;
 		animalObject.transform.parent = animalRoot;
-		animalObject.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
+		animalObject.transform.localPosition = Vector3.zero;
 		animalObject.GetComponent<PaintedObject>().shadowSprite = shadowSprite;
 
 		previousClickedItem = defaultClickedItem;
@@ -128,7 +128,7 @@ public class PainterGUIManager : MonoBehaviour
 		// Converts native-resolution pixels to real screen pixels. With nativeResolutionHeight 768
 		// and Screen.height 1536 the multiplier is 0.5, so a background 1024 texels wide becomes
 		// 2048 screen pixels.
-		float multiplier = ((float)mainCamera.nativeResolutionHeight) / ((float)Screen.height);
+		float multiplier = (float)mainCamera.nativeResolutionHeight / Screen.height;
 		Vector2 itemSize = new Vector2( dims.x / def.texelSize.x / multiplier, dims.y / def.texelSize.y / multiplier);
 		
 		int width = (int)itemSize.x;
@@ -146,7 +146,7 @@ public class PainterGUIManager : MonoBehaviour
 		for (int i=0; i<scotchTapes.Count; ++i)
 			scotchTapes[i].SetActive(false);
 
-        UnityEngine.Camera.main.Render();
+        Camera.main.Render();
 
 		tex.ReadPixels(rect, 0, 0);
 		tex.Apply();
@@ -187,7 +187,7 @@ public class PainterGUIManager : MonoBehaviour
 	/// Captures the whole screen to a fixed file name, overwritten on each call, and hands the full
 	/// path to completionHandler.
 	/// </summary>
-	IEnumerator saveScreenshotToSDCard(System.Action<string> completionHandler)
+	IEnumerator saveScreenshotToSDCard(Action<string> completionHandler)
 	{
 		yield return new WaitForEndOfFrame();
 		
@@ -195,7 +195,7 @@ public class PainterGUIManager : MonoBehaviour
 		tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
 		byte[] bytes = tex.EncodeToPNG();
 		Destroy(tex);
-		var path = System.IO.Path.Combine(Application.persistentDataPath, "myImage.png");
+		var path = Path.Combine(Application.persistentDataPath, "myImage.png");
 		File.WriteAllBytes(path, bytes);
 		
 		// Tell the caller the path
@@ -243,7 +243,7 @@ public class PainterGUIManager : MonoBehaviour
 	{
 		if (previousClickedTool != clickedTool)
 		{
-			previousClickedTool.GetComponent<tk2dSprite>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+			previousClickedTool.GetComponent<tk2dSprite>().color = Color.white;
 			clickedTool.GetComponent<tk2dSprite>().color = new Color(133/255.0f, 215/255.0f, 51/255.0f, 1.0f);
 			previousClickedTool = clickedTool;
 		}
@@ -261,7 +261,7 @@ public class PainterGUIManager : MonoBehaviour
 	{
 		if (previousClickedTool != clickedTool)
 		{
-			previousClickedTool.GetComponent<tk2dSprite>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+			previousClickedTool.GetComponent<tk2dSprite>().color = Color.white;
 			clickedTool.GetComponent<tk2dSprite>().color = new Color(133/255.0f, 215/255.0f, 51/255.0f, 1.0f);
 			previousClickedTool = clickedTool;
 		}
@@ -277,7 +277,7 @@ public class PainterGUIManager : MonoBehaviour
 	{
 		if (previousClickedItem != clickedItem)
 		{
-			previousClickedItem.GetComponent<tk2dSprite>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+			previousClickedItem.GetComponent<tk2dSprite>().color = Color.white;
 			clickedItem.GetComponent<tk2dSprite>().color = new Color(133/255.0f, 215/255.0f, 51/255.0f, 1.0f);
 			previousClickedItem = clickedItem;
 		}
@@ -306,7 +306,7 @@ public class PainterGUIManager : MonoBehaviour
 	{
 		if (previousClickedItem != clickedItem)
 		{
-			previousClickedItem.GetComponent<tk2dSprite>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+			previousClickedItem.GetComponent<tk2dSprite>().color = Color.white;
 			clickedItem.GetComponent<tk2dSprite>().color = new Color(133/255.0f, 215/255.0f, 51/255.0f, 1.0f);
 			previousClickedItem = clickedItem;
 		}
@@ -318,7 +318,7 @@ public class PainterGUIManager : MonoBehaviour
 	{
 		if (previousClickedItem != clickedItem)
 		{
-			previousClickedItem.GetComponent<tk2dSprite>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+			previousClickedItem.GetComponent<tk2dSprite>().color = Color.white;
 			clickedItem.GetComponent<tk2dSprite>().color = new Color(133/255.0f, 215/255.0f, 51/255.0f, 1.0f);
 			previousClickedItem = clickedItem;
 		}
@@ -330,7 +330,7 @@ public class PainterGUIManager : MonoBehaviour
 	{
 		if (previousClickedItem != clickedItem)
 		{
-			previousClickedItem.GetComponent<tk2dSprite>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+			previousClickedItem.GetComponent<tk2dSprite>().color = Color.white;
 			clickedItem.GetComponent<tk2dSprite>().color = new Color(133/255.0f, 215/255.0f, 51/255.0f, 1.0f);
 			previousClickedItem = clickedItem;
 		}
@@ -342,7 +342,7 @@ public class PainterGUIManager : MonoBehaviour
 	{
 		if (previousClickedItem != clickedItem)
 		{
-			previousClickedItem.GetComponent<tk2dSprite>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+			previousClickedItem.GetComponent<tk2dSprite>().color = Color.white;
 			clickedItem.GetComponent<tk2dSprite>().color = new Color(133/255.0f, 215/255.0f, 51/255.0f, 1.0f);
 			previousClickedItem = clickedItem;
 		}
@@ -354,7 +354,7 @@ public class PainterGUIManager : MonoBehaviour
 	{
 		if (previousClickedItem != clickedItem)
 		{
-			previousClickedItem.GetComponent<tk2dSprite>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+			previousClickedItem.GetComponent<tk2dSprite>().color = Color.white;
 			clickedItem.GetComponent<tk2dSprite>().color = new Color(133/255.0f, 215/255.0f, 51/255.0f, 1.0f);
 			previousClickedItem = clickedItem;
 		}
@@ -366,7 +366,7 @@ public class PainterGUIManager : MonoBehaviour
 	{
 		if (previousClickedItem != clickedItem)
 		{
-			previousClickedItem.GetComponent<tk2dSprite>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+			previousClickedItem.GetComponent<tk2dSprite>().color = Color.white;
 			clickedItem.GetComponent<tk2dSprite>().color = new Color(133/255.0f, 215/255.0f, 51/255.0f, 1.0f);
 			previousClickedItem = clickedItem;
 		}
@@ -378,7 +378,7 @@ public class PainterGUIManager : MonoBehaviour
 	{
 		if (previousClickedItem != clickedItem)
 		{
-			previousClickedItem.GetComponent<tk2dSprite>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+			previousClickedItem.GetComponent<tk2dSprite>().color = Color.white;
 			clickedItem.GetComponent<tk2dSprite>().color = new Color(133/255.0f, 215/255.0f, 51/255.0f, 1.0f);
 			previousClickedItem = clickedItem;
 		}
@@ -390,7 +390,7 @@ public class PainterGUIManager : MonoBehaviour
 	{
 		if (previousClickedItem != clickedItem)
 		{
-			previousClickedItem.GetComponent<tk2dSprite>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+			previousClickedItem.GetComponent<tk2dSprite>().color = Color.white;
 			clickedItem.GetComponent<tk2dSprite>().color = new Color(133/255.0f, 215/255.0f, 51/255.0f, 1.0f);
 			previousClickedItem = clickedItem;
 		}		
@@ -402,7 +402,7 @@ public class PainterGUIManager : MonoBehaviour
 	{
 		if (previousClickedItem != clickedItem)
 		{
-			previousClickedItem.GetComponent<tk2dSprite>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+			previousClickedItem.GetComponent<tk2dSprite>().color = Color.white;
 			clickedItem.GetComponent<tk2dSprite>().color = new Color(133/255.0f, 215/255.0f, 51/255.0f, 1.0f);
 			previousClickedItem = clickedItem;
 		}
@@ -414,7 +414,7 @@ public class PainterGUIManager : MonoBehaviour
 	{
 		if (previousClickedItem != clickedItem)
 		{
-			previousClickedItem.GetComponent<tk2dSprite>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+			previousClickedItem.GetComponent<tk2dSprite>().color = Color.white;
 			clickedItem.GetComponent<tk2dSprite>().color = new Color(133/255.0f, 215/255.0f, 51/255.0f, 1.0f);
 			previousClickedItem = clickedItem;
 		}
@@ -426,7 +426,7 @@ public class PainterGUIManager : MonoBehaviour
 	{
 		if (previousClickedItem != clickedItem)
 		{
-			previousClickedItem.GetComponent<tk2dSprite>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+			previousClickedItem.GetComponent<tk2dSprite>().color = Color.white;
 			clickedItem.GetComponent<tk2dSprite>().color = new Color(133/255.0f, 215/255.0f, 51/255.0f, 1.0f);
 			previousClickedItem = clickedItem;
 		}
@@ -438,7 +438,7 @@ public class PainterGUIManager : MonoBehaviour
 	{
 		if (previousClickedItem != clickedItem)
 		{
-			previousClickedItem.GetComponent<tk2dSprite>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+			previousClickedItem.GetComponent<tk2dSprite>().color = Color.white;
 			clickedItem.GetComponent<tk2dSprite>().color = new Color(133/255.0f, 215/255.0f, 51/255.0f, 1.0f);
 			previousClickedItem = clickedItem;
 		}
