@@ -18,14 +18,13 @@ public class DecalManager : wqGlobalSingletonBehaviour<DecalManager>
 	public override void Awake()
 	{
 		base.Awake();
-		int i = 0;
 
 		GameObject goDecalBrush = Resources.Load<GameObject>("Decals/DecalBrush");
 		if(goDecalBrush != null)
 		{
 			prefabs.Add(typeof(DecalBrush), goDecalBrush);
 			freeItems.Add(typeof(DecalBrush), new List<GameObject>());
-			for(i = 0; i < startNum_DecalBrush; i++)
+			for(int i = 0; i < startNum_DecalBrush; i++)
 			{
 				AddItem<DecalBrush>(); 
 			}

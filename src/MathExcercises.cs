@@ -21,11 +21,11 @@ public class MathExcercises : wqWindowCustomClip
 
 		string jsonContents = (Resources.Load("MathExcercises/MathExercises") as TextAsset).text;
 
-		var numbers = Newtonsoft.Json.JsonConvert.DeserializeObject<MathExcercisesRoot>(jsonContents);
+		var root = Newtonsoft.Json.JsonConvert.DeserializeObject<MathExcercisesRoot>(jsonContents);
 		// The list is reloaded and parsed on every Show; an empty list leaves no valid index.
-		int randomExcercise = UnityEngine.Random.Range(0, numbers.numbers.Count);
+		int randomExcercise = UnityEngine.Random.Range(0, root.numbers.Count);
 
-		var excercise = numbers.numbers[randomExcercise];
+		var excercise = root.numbers[randomExcercise];
 		firstNumberTextMesh.text = excercise[0].ToString();
 		firstNumberTextMesh.Commit();
 		secondNumberTextMesh.text = excercise[1].ToString();
